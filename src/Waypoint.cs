@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Waypoint : MonoBehaviour {
+	
+	public float waitSeconds;
+	public float speedOut;
+	
+}
