@@ -16,6 +16,6 @@ public class IntroClip : MonoBehaviour {
 	private IEnumerator callgame()
 	{
 		yield return new WaitForSeconds( 0.1f );
-		Application.LoadLevel("MENU-NGUI");
+		Application.LoadLevel("MainMenu_new");
 	}
 }

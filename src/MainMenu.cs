@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System;
 using System.Text;
-using UnityEngine.UI;
-using DG.Tweening;
 using CodeStage.AntiCheat.ObscuredTypes;
 public class MainMenu : MonoBehaviour {
 	public GameObject Music;
