@@ -140,6 +140,7 @@ public static class Scenes {
 				// a formation: a row of fish of one kind that swims one path
 				fishs[i] = Make("sorted" + (i - 18), prefabs, 0f, 0f);
 				fishs[i].tag = "fish";
+				fishs[i].AddComponent<PhotonView>();
 				for(int k = -1; k <= 1; k++) {
 					Fish("sortedfish", fishs[i], k * 1.5f, System.Math.Min(i + 1, 23));
 				}

@@ -111,7 +111,7 @@ public class GameTests {
 		Assert.Empty(Fishes());
 		Engine.Step(1.5f);
 		Assert.Equal(new[] { "BG" + fireBullet.bgType }, new[] { "BG1", "BG2", "BG3", "BG4" }.Where(bg => Game.Find(bg).GetComponent<SpriteRenderer>().enabled));
-		Assert.Contains(Fishes(), f => f.name == "sortedfish");
+		Assert.Contains(Fishes(), f => f.name == "sortedfish" && f.GetComponentInParent<SWS.splineMove>().pathContainer != null);
 	}
 
 	[Fact]

@@ -6,7 +6,7 @@ public class PlayersTests {
 	// An RPC from the other player's client, on the Player1 view; it comes through the relay in real time.
 	static void Call(Peer other, string method, params string[] args) {
 		other.Send("{\"op\":\"rpc\",\"to\":\"others\",\"view\":2,\"method\":\"" + method + "\",\"args\":[\"" + string.Join("\",\"", args) + "\"]}");
-		Thread.Sleep(100);
+		Thread.Sleep(200);
 		Engine.Step(0.2f);
 	}
 
@@ -43,7 +43,10 @@ public class PlayersTests {
 			Assert.False(PhotonNetwork.isMasterClient);
 			Assert.Empty(GameObject.FindGameObjectsWithTag("fish"));
 		}
-		Thread.Sleep(100);
+		for (int i = 0; i < 200 && !PhotonNetwork.isMasterClient; i++) {
+			Thread.Sleep(10);
+			Engine.Step(0.02f);
+		}
 		Engine.Step(3f);
 		Assert.True(PhotonNetwork.isMasterClient);
 		Assert.NotEmpty(GameObject.FindGameObjectsWithTag("fish"));
