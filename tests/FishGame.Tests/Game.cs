@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,14 @@ static class Game {
 	public static void Menu() {
 		Start();
 		Engine.Step(1f);
+	}
+
+	// On the room screen as a play-for-fun player holding these coins.
+	public static void RoomScreen(int coins) {
+		Start();
+		PlayerPrefs.SetString("coinDemo", Convert.ToBase64String(Encoding.UTF8.GetBytes(coins.ToString())));
+		Engine.Step(1f);
+		Do("click UI Root (3D) onClickPlay", 1.5f);
 	}
 
 	// In a room of the play-for-fun player "An", or of the logged-in user.

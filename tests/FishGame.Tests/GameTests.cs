@@ -50,10 +50,7 @@ public class GameTests {
 
 	[Fact]
 	public void WithoutCoinsAShotShowsTheOutOfCoinsPopup() {
-		Game.Start();
-		PlayerPrefs.SetString("coinDemo", Convert.ToBase64String(Encoding.UTF8.GetBytes("5")));
-		Engine.Step(1f);
-		Game.Do("click UI Root (3D) onClickPlay", 1.5f);
+		Game.RoomScreen(5);
 		Game.Do("click UI Root (2D) onClick_Coopmart13", 3f);
 		Game.Do("fire 640 600", 0.3f);
 		Assert.Equal(0, Coins());

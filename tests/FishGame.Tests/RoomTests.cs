@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -56,10 +55,7 @@ public class RoomTests {
 
 	[Fact]
 	public void PickingARoomWithoutCoinsGoesBackToTheMenuAndLogsOut() {
-		Game.Start();
-		PlayerPrefs.SetString("coinDemo", Convert.ToBase64String(Encoding.UTF8.GetBytes("0")));
-		Engine.Step(1f);
-		Game.Do("click UI Root (3D) onClickPlay", 1.5f);
+		Game.RoomScreen(0);
 		Game.Do("click UI Root (2D) onClick_Coopmart6", 1.5f);
 		Assert.Equal("MainMenu_new", Application.loadedLevelName);
 		Game.Room("Coopmart6", "binh", "binh88");
