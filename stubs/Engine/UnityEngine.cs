@@ -490,7 +490,7 @@ namespace UnityEngine {
 
 		public static void SetString(string key, string value) {
 			Prefs[key] = value;
-			File.WriteAllText(file, JsonSerializer.Serialize(prefs));
+			Save();
 		}
 
 		public static void SetInt(string key, int value) {
@@ -499,6 +499,10 @@ namespace UnityEngine {
 
 		public static void DeleteAll() {
 			Prefs.Clear();
+			Save();
+		}
+
+		static void Save() {
 			File.WriteAllText(file, JsonSerializer.Serialize(prefs));
 		}
 	}
@@ -812,6 +816,7 @@ namespace UnityEngine {
 					long key = (long)Math.Min(a.id, b.id) << 32 | (long)Math.Max(a.id, b.id);
 					now.Add(key);
 					if (contacts.Contains(key)) continue;
+					// the first side's handler may destroy or disable either collider (a bullet does)
 					if (a && b && a.enabled && b.enabled) Send(a.gameObject, "OnTriggerEnter2D", b);
 					if (a && b && a.enabled && b.enabled) Send(b.gameObject, "OnTriggerEnter2D", a);
 				}
