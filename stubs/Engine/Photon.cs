@@ -10,6 +10,16 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
 
+namespace ExitGames.Client.Photon {
+	// Photon's Hashtable: a missing key reads as null.
+	public class Hashtable : Dictionary<object, object> {
+		public new object this[object key] {
+			get { object value; TryGetValue(key, out value); return value; }
+			set { base[key] = value; }
+		}
+	}
+}
+
 namespace Photon {
 	public class MonoBehaviour : UnityEngine.MonoBehaviour {
 		public PhotonView photonView {
@@ -36,6 +46,17 @@ public class RoomInfo {
 
 public class PhotonPlayer {
 	public int ID;
+	public ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
+
+	// Kept here and carried by the relay to the room's other players, those who join later included.
+	public void SetCustomProperties(ExitGames.Client.Photon.Hashtable propertiesToSet) {
+		JsonObject props = new JsonObject();
+		foreach (KeyValuePair<object, object> prop in propertiesToSet) {
+			customProperties[prop.Key] = prop.Value;
+			props[prop.Key.ToString()] = PhotonNetwork.Encode(prop.Value);
+		}
+		PhotonNetwork.Send(new JsonObject { ["op"] = "props", ["actor"] = ID, ["props"] = props });
+	}
 }
 
 public class ServerSettings {
@@ -91,6 +112,10 @@ public static class PhotonNetwork {
 	sealed class Connection {
 		public readonly TcpClient tcp = new TcpClient();
 		public int awaiting;
+	}
+
+	public static PhotonPlayer[] otherPlayers {
+		get { return Array.FindAll(playerList, p => p != player); }
 	}
 
 	public static bool connected {
@@ -195,7 +220,7 @@ public static class PhotonNetwork {
 		if (target == PhotonTargets.All || isMasterClient && target == PhotonTargets.MasterClient) Engine.Send(view.gameObject, method, args);
 	}
 
-	static string Encode(object arg) {
+	internal static string Encode(object arg) {
 		char type = arg is int ? 'i' : arg is float ? 'f' : arg is bool ? 'b' : 's';
 		return type + ":" + Convert.ToString(arg, CultureInfo.InvariantCulture);
 	}
@@ -225,7 +250,7 @@ public static class PhotonNetwork {
 		return true;
 	}
 
-	static bool Send(JsonObject message) {
+	internal static bool Send(JsonObject message) {
 		if (writer == null) return false;
 		try {
 			writer.WriteLine(message.ToJsonString());
@@ -297,7 +322,7 @@ public static class PhotonNetwork {
 			masterId = (int)m["master"];
 			playerList = new PhotonPlayer[0];
 			foreach (JsonNode actor in m["actors"].AsArray()) {
-				Entered((int)actor);
+				Received(Entered((int)actor["actor"]), actor["props"]);
 			}
 			string scene = (string)m["scene"];
 			if (automaticallySyncScene && !isMasterClient && scene != null && scene != Application.loadedLevelName) Engine.Load(scene);
@@ -312,6 +337,10 @@ public static class PhotonNetwork {
 			break;
 		case "entered":
 			Entered((int)m["actor"]);
+			break;
+		case "props":
+			PhotonPlayer owner = Array.Find(playerList, p => p.ID == (int)m["actor"]);
+			if (owner != null) Received(owner, m["props"]);
 			break;
 		case "left":
 			playerList = Array.FindAll(playerList, p => p.ID != (int)m["actor"]);
@@ -343,9 +372,16 @@ public static class PhotonNetwork {
 		}
 	}
 
-	static void Entered(int actor) {
+	static PhotonPlayer Entered(int actor) {
 		List<PhotonPlayer> players = new List<PhotonPlayer>(playerList);
 		players.Add(actor == player.ID ? player : new PhotonPlayer { ID = actor });
 		playerList = players.ToArray();
+		return players[players.Count - 1];
+	}
+
+	static void Received(PhotonPlayer owner, JsonNode props) {
+		foreach (KeyValuePair<string, JsonNode> prop in props.AsObject()) {
+			owner.customProperties[prop.Key] = Decode((string)prop.Value);
+		}
 	}
 }

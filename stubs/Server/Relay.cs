@@ -1,6 +1,6 @@
 // Stand-in for the Photon cloud, on 127.0.0.1: a relay that keeps the lobby's room list, rooms of at most
-// maxPlayers with their master client and scene, and the scene objects instantiated in them (for players who
-// join later), and passes RPCs on. One JSON message a line over TCP, as stubs/Engine/Photon.cs speaks it.
+// maxPlayers with their master client, scene and players' properties, and the scene objects instantiated in them
+// (for players who join later), and passes RPCs on. One JSON message a line over TCP, as stubs/Engine/Photon.cs speaks it.
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -14,6 +14,7 @@ public class Relay {
 		public Room room;
 		public int actor;
 		public bool inLobby;
+		public JsonObject props;
 
 		public void Send(JsonNode message) {
 			try {
@@ -90,6 +91,14 @@ public class Relay {
 			room.master = (int)m["actor"];
 			Tell(room, null, new JsonObject { ["op"] = "master", ["actor"] = room.master });
 			break;
+		case "props":
+			Peer owner = room == null ? null : room.peers.Find(p => p.actor == (int)m["actor"]);
+			if (owner == null) break;
+			foreach (KeyValuePair<string, JsonNode> prop in m["props"].AsObject()) {
+				owner.props[prop.Key] = prop.Value.DeepClone();
+			}
+			Tell(room, peer, m);
+			break;
 		case "scene":
 			if (room != null) room.scene = (string)m["name"];
 			break;
@@ -123,10 +132,11 @@ public class Relay {
 		peer.room = room;
 		peer.actor = ++room.lastActor;
 		peer.inLobby = false;
+		peer.props = new JsonObject();
 		room.peers.Add(peer);
 		if (room.peers.Count == 1) room.master = peer.actor;
 		JsonArray actors = new JsonArray(), objects = new JsonArray();
-		room.peers.ForEach(p => actors.Add(p.actor));
+		room.peers.ForEach(p => actors.Add(new JsonObject { ["actor"] = p.actor, ["props"] = p.props.DeepClone() }));
 		room.objects.ForEach(o => objects.Add(o.DeepClone()));
 		peer.Send(new JsonObject { ["op"] = "joined", ["reply"] = true, ["actor"] = peer.actor, ["master"] = room.master, ["actors"] = actors, ["scene"] = room.scene, ["objects"] = objects });
 		Tell(room, peer, new JsonObject { ["op"] = "entered", ["actor"] = peer.actor });

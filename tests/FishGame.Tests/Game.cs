@@ -96,11 +96,15 @@ sealed class Peer : IDisposable {
 		writer = new StreamWriter(tcp.GetStream()) { AutoFlush = true };
 	}
 
-	// Joins or creates the room; the first one in holds the InGame scene for those who follow.
-	public JsonNode Join(string room) {
+	// Joins or creates the room and sits on that seat, once the relay has it (its lobby reply comes after); the first
+	// one in holds the InGame scene for those who follow.
+	public JsonNode Join(string room, int seat = 1) {
 		Send("{\"op\":\"join\",\"room\":\"" + room + "\",\"create\":true,\"max\":4}");
 		JsonNode joined = Next(m => (string)m["op"] == "joined");
 		Send("{\"op\":\"scene\",\"name\":\"InGame\"}");
+		Send("{\"op\":\"props\",\"actor\":" + joined["actor"] + ",\"props\":{\"seat\":\"i:" + seat + "\"}}");
+		Send("{\"op\":\"lobby\"}");
+		Next(m => m["reply"] != null);
 		return joined;
 	}
 

@@ -32,6 +32,20 @@ public class PlayersTests {
 	}
 
 	[Fact]
+	public void AJoinerTakesTheSeatThatAPlayerWhoLeftHeld() {
+		using (Peer second = new Peer()) {
+			using (Peer first = new Peer()) {
+				first.Join("DemoROOM9");
+				second.Join("DemoROOM9", 2);
+			}
+			Game.Room("Coopmart9");
+			Assert.Equal(1, NetworkManager.myPlayer);
+			Assert.Equal("i:1", (string)second.Next(m => (string)m["op"] == "props")["props"]["seat"]);
+			Assert.Equal("s:An", (string)second.Next(m => (string)m["method"] == "usernameChange" && (string)m["args"][0] == "i:1")["args"][1]);
+		}
+	}
+
+	[Fact]
 	public void TheOtherSeatsShotsAndGunsShowAndWhenTheMasterLeavesThisClientTakesOver() {
 		using (Peer other = new Peer()) {
 			other.Join("DemoROOM8");
