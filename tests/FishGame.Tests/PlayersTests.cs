@@ -38,6 +38,7 @@ public class PlayersTests {
 				first.Join("DemoROOM9");
 				second.Join("DemoROOM9", 2);
 			}
+			second.Next(m => (string)m["op"] == "left");
 			Game.Room("Coopmart9");
 			Assert.Equal(1, NetworkManager.myPlayer);
 			Assert.Equal("i:1", (string)second.Next(m => (string)m["op"] == "props")["props"]["seat"]);
