@@ -69,6 +69,9 @@ public class GameController : Photon.MonoBehaviour
 		while(true) {
 			yield return new WaitForSeconds(10f);
 			if(PhotonNetwork.isMasterClient) {
+				if(PhotonNetwork.playerList.Length == 1) {
+					maxFish = 40;
+				}
 				if(PhotonNetwork.playerList.Length == 2) {
 					maxFish = 50;
 				}
@@ -139,8 +142,8 @@ public class GameController : Photon.MonoBehaviour
 
 	void OnApplicationPause(bool paused) {
 		if(paused) {
-			PhotonNetwork.LeaveRoom();
         	StartCoroutine(beforeLogout());
+			PhotonNetwork.LeaveRoom();
 			PhotonNetwork.Disconnect();
 
 			Application.LoadLevel("MainMenu_new");
@@ -277,7 +280,7 @@ public class GameController : Photon.MonoBehaviour
 	}
 	IEnumerator resetSpawnedFish() {
 		if(totalFish < maxFish / 2) {
-			yield return new WaitForSeconds(Random.Range(0, 1));
+			yield return new WaitForSeconds(Random.Range(0f, 1f));
 		}else {
 			yield return new WaitForSeconds(Random.Range(2, 7));
 		}
@@ -317,9 +320,11 @@ public class GameController : Photon.MonoBehaviour
                 break;
         }
 		if(MainMenu.logined) {
+			MainMenu.PlayerCoin = fireBullet.myScore;
 			WWW sendScore = new WWW(MainMenu.webServerLink + "/savescore/" + MainMenu.PlayerID + "/" + MainMenu.PlayerCoin.ToString());
 			yield return sendScore;
 		}else {
+			MainMenu.coinDemo = fireBullet.myScore;
 			byte[] bytesToEncode = Encoding.UTF8.GetBytes(fireBullet.myScore.ToString());
 			string encodedText = System.Convert.ToBase64String(bytesToEncode);
 			PlayerPrefs.SetString("coinDemo", encodedText);

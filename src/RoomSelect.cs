@@ -200,6 +200,7 @@ public class RoomSelect : Photon.MonoBehaviour {
 					{
 						GameObject.Find("R"+i.ToString()+"_P"+j.ToString()+"_pic").GetComponent<UISprite>().enabled = false;
 					}
+					GameObject.Find("R"+i.ToString()+"_P0_pic").GetComponent<UISprite>().enabled = true;
 				}
 			}
 			else
@@ -992,7 +993,7 @@ public class RoomSelect : Photon.MonoBehaviour {
 		}
 		else
 		{
-			WWW changePass = new WWW (MainMenu.webServerLink + "/changepass/" + MainMenu.loginedName + "/" + oldPass + "/" + newPass);
+			WWW changePass = new WWW (MainMenu.webServerLink + "/changepass/" + System.Uri.EscapeDataString(MainMenu.loginedName) + "/" + System.Uri.EscapeDataString(oldPass) + "/" + System.Uri.EscapeDataString(newPass));
 			yield return changePass;
 			
 			if (changePass.text == "ok")

@@ -70,7 +70,7 @@ public class fireBullet : Photon.MonoBehaviour
 	public void JoinRoomNew (string newNameJoin){
 		GameObject Popup_JoinRoom = GameObject.Find("Popup - JoinRoom");
 		float posX = Popup_JoinRoom.transform.position.x;
-		if(Popup_JoinRoom.transform.position.x.ToString() == "5.5" ||Popup_JoinRoom.transform.position.x.ToString() == "-5.56378"){
+		if(Popup_JoinRoom.transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) == "5.5" ||Popup_JoinRoom.transform.position.x.ToString(System.Globalization.CultureInfo.InvariantCulture) == "-5.56378"){
 			GameObject.FindGameObjectWithTag ("labelNameJoinRoom").GetComponent<UILabel>().text = newNameJoin + " vừa vào phòng";
 			iTween.MoveBy(Popup_JoinRoom,  iTween.Hash("x", 2.2f, "time", 1f ,"looptype", iTween.LoopType.none));
 			iTween.MoveTo(Popup_JoinRoom,  iTween.Hash("x", posX, "time", 1f, "delay", 4f, "looptype", iTween.LoopType.none));
@@ -455,7 +455,7 @@ public class fireBullet : Photon.MonoBehaviour
 	{
 		GameObject Popup_JoinRoom = GameObject.Find ("Popup - JoinRoom");
 		float posX = Popup_JoinRoom.transform.position.x;
-		if (Popup_JoinRoom.transform.position.x.ToString () == "5.5" ||Popup_JoinRoom.transform.position.x.ToString () == "-5.56378")
+		if (Popup_JoinRoom.transform.position.x.ToString (System.Globalization.CultureInfo.InvariantCulture) == "5.5" ||Popup_JoinRoom.transform.position.x.ToString (System.Globalization.CultureInfo.InvariantCulture) == "-5.56378")
 		{
 			GameObject.FindGameObjectWithTag ("labelNameJoinRoom").GetComponent<UILabel> ().text = nameLeft + " vừa thoát khỏi phòng";
 			iTween.MoveBy (Popup_JoinRoom, iTween.Hash ("x", 2.2f, "time", 1f, "looptype", iTween.LoopType.none));

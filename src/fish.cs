@@ -61,9 +61,9 @@ public class fish : Photon.MonoBehaviour {
 		if (MainMenu._fishName [fishType - 1] == "fish" + fishType.ToString ("00")) {
 			fishHealth = int.Parse (MainMenu._fishHealth [fishType - 1]);
 			fishValue = int.Parse (MainMenu._fishValue [fishType - 1]);
-			fishMoveSpeed = float.Parse (MainMenu._fishMoveSpeed [fishType - 1]);
+			fishMoveSpeed = float.Parse (MainMenu._fishMoveSpeed [fishType - 1], System.Globalization.CultureInfo.InvariantCulture);
 			GetComponentInParent<SWS.splineMove> ().ChangeSpeed (fishMoveSpeed);
-			fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishType - 1]);
+			fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishType - 1], System.Globalization.CultureInfo.InvariantCulture);
 		} else { // neu ko giong nhau thi lay dung thu tu
 			int fishTemp = 0;
 			for (int i = 0; i < MainMenu._fishValue.Length; i++) {
@@ -73,9 +73,9 @@ public class fish : Photon.MonoBehaviour {
 				}
 				fishHealth = int.Parse (MainMenu._fishHealth [fishTemp]);
 				fishValue = int.Parse (MainMenu._fishValue [fishTemp]);
-				fishMoveSpeed = float.Parse (MainMenu._fishMoveSpeed [fishTemp]);
+				fishMoveSpeed = float.Parse (MainMenu._fishMoveSpeed [fishTemp], System.Globalization.CultureInfo.InvariantCulture);
 				GetComponentInParent<SWS.splineMove> ().ChangeSpeed (fishMoveSpeed);
-				fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishTemp]);
+				fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishTemp], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -347,7 +347,7 @@ public class fish : Photon.MonoBehaviour {
 			iScore.transform.rotation = Quaternion.AngleAxis (180, Vector3.forward);
 		}
 
-		Destroy(iScore,2f);
+		Destroy(iScore.gameObject,2f);
 		bubble.SetActive(true);
 		gameObject.GetComponent<BoxCollider2D>().enabled = false;
 

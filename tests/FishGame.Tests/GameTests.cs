@@ -68,6 +68,7 @@ public class GameTests {
 		Assert.True(caught.bubble.activeSelf);
 		Engine.Step(3f);
 		Assert.False(caught);
+		Assert.DoesNotContain(Engine.Objects(), g => g.name == "score effect(Clone)");
 	}
 
 	[Fact]
@@ -127,6 +128,13 @@ public class GameTests {
 		Assert.Equal("MainMenu_new", Application.loadedLevelName);
 		Game.Login("tuan", "tuan99");
 		Assert.Equal(9995, (int)MainMenu.PlayerCoin);
+		Engine.Step(1.5f);
+		Game.Do("click UI Root (2D) onClick_BigC19", 3f);
+		Game.Do("fire 640 600", 0.3f);
+		Game.Do("click UI Root onClickMenu", 0.3f);
+		Game.Do("click UI Root (2D) onClickBack", 0.2f);
+		Game.Login("tuan", "tuan99");
+		Assert.Equal(9990, (int)MainMenu.PlayerCoin);
 	}
 
 	[Fact]
@@ -138,6 +146,7 @@ public class GameTests {
 			Game.Do("click UI Root onClickMenu", 0.3f);
 			Assert.Equal("s:An", (string)other.Next(m => (string)m["method"] == "usernameLeft")["args"][0]);
 			Assert.Equal("SelectRoom", Application.loadedLevelName);
+			Assert.Equal("2995", Game.Text("playerCoin"));
 			Assert.False(PhotonNetwork.inRoom);
 			Assert.Equal(Convert.ToBase64String(Encoding.UTF8.GetBytes("2995")), PlayerPrefs.GetString("coinDemo"));
 		}

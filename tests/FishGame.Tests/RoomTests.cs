@@ -72,19 +72,19 @@ public class RoomTests {
 		Assert.True(Game.Find("btnChangePass").activeSelf);
 		Game.Do("show Popup - ChangePass");
 		Game.Do("set MK-Cu=abc123");
-		Game.Do("set MK-Moi=new1");
+		Game.Do("set MK-Moi=new/1");
 		Game.Do("set MK-XacNhan=new2");
 		Game.Do("click UI Root (2D) onOkChangePass");
 		Assert.Equal("Mật khẩu mới chưa chính xác", Game.Text("Popup - ChangePass/Label"));
 		Game.Do("set MK-Cu=wrong");
-		Game.Do("set MK-XacNhan=new1");
+		Game.Do("set MK-XacNhan=new/1");
 		Game.Do("click UI Root (2D) onOkChangePass", 0.2f);
 		Assert.Equal("mật khẩu cũ không đúng", Game.Text("ChangePassInfo"));
 		Game.Do("set MK-Cu=abc123");
 		Game.Do("click UI Root (2D) onOkChangePass", 0.2f);
 		Assert.Equal("đã thay đổi thành công", Game.Text("ChangePassInfo"));
 		Game.Do("click UI Root (2D) onClickBack", 0.2f);
-		Game.Login("minh", "new1");
+		Game.Login("minh", "new/1");
 		Assert.Equal("SelectRoom", Application.loadedLevelName);
 	}
 
