@@ -51,7 +51,7 @@ public class MainMenu : MonoBehaviour {
 		internet_popup.SetActive(false);
 		iTween.MoveFrom(GameObject.Find("GameNameLogo"),iTween.Hash("y",.5f,"delay",.5f,"time",2f,"easetype",iTween.EaseType.easeOutBack));
 		iTween.ScaleTo(GameObject.Find("GameNameLogo"),iTween.Hash("y",1.1f,"x",1.1f,"time",1f,"looptype",iTween.LoopType.pingPong));
-		StartCoroutine(checkAndShowConnecttion());
+		StartCoroutine(checkAndShowConnection());
 		StartCoroutine(getdata());
 	}
 	IEnumerator getdata()
@@ -125,15 +125,15 @@ public class MainMenu : MonoBehaviour {
 	}
 	private bool checkSpecial(){
 		bool flag=false;
-		string firtslandUsername= PlayerUsername.Split(' ')[0];
-		if(firtslandUsername.ToLower()==prefixSpecial.ToLower()){
+		string firstWordOfUsername= PlayerUsername.Split(' ')[0];
+		if(firstWordOfUsername.ToLower()==prefixSpecial.ToLower()){
 			flag=true;
 		}
 		return flag;
 	}
 	private void checkSpecialOkClick(){
-		string firtslandUsername= PlayerUsername.Split(' ')[0];
-		if(firtslandUsername.ToLower()==prefixSpecial.ToLower()){
+		string firstWordOfUsername= PlayerUsername.Split(' ')[0];
+		if(firstWordOfUsername.ToLower()==prefixSpecial.ToLower()){
 			maxDemo=20000;
 			coinDemo=maxDemo;
 			byte[] bytes = Encoding.UTF8.GetBytes(maxDemo.ToString());
@@ -152,7 +152,7 @@ public class MainMenu : MonoBehaviour {
 		PlayerPrefs.SetString("coinDemo",demostring);
 		GameObject.Find("Label - Coin").GetComponent<UILabel>().text=coinDemo.ToString();
 	}
-	IEnumerator checkAndShowConnecttion(){
+	IEnumerator checkAndShowConnection(){
 		yield return new WaitForSeconds(5f);
 		if(!hasInternet){
 			internet_popup.SetActive(true);
