@@ -60,12 +60,12 @@ public class GameController : Photon.MonoBehaviour
 		wayPointsToInstant = GameObject.FindGameObjectsWithTag("waypointtoinstant");
 		totalFish = 0;
 		wayPoints = GameObject.FindGameObjectsWithTag("waypoint");
-		StartCoroutine(checMaxFish());
+		StartCoroutine(checkMaxFish());
 
 
 	}
 
-	IEnumerator checMaxFish() {
+	IEnumerator checkMaxFish() {
 		while(true) {
 			yield return new WaitForSeconds(10f);
 			if(PhotonNetwork.isMasterClient) {
@@ -93,9 +93,9 @@ public class GameController : Photon.MonoBehaviour
 			PhotonNetwork.SetMasterClient(PhotonNetwork.player);
 		}else {
 			bool isMasterDie = true;
-			GameObject[] tempGO = GameObject.FindGameObjectsWithTag("fish");
-			for(int i = 0; i < tempGO.Length; i++) {
-				if(tempGO[i].transform.position.x != -100f) {
+			GameObject[] allFish = GameObject.FindGameObjectsWithTag("fish");
+			for(int i = 0; i < allFish.Length; i++) {
+				if(allFish[i].transform.position.x != -100f) {
 					isMasterDie = false;
 					break;
 				}
@@ -104,8 +104,8 @@ public class GameController : Photon.MonoBehaviour
 				PhotonNetwork.SetMasterClient(PhotonNetwork.player);
 				yield return new WaitForSeconds(1f);
 				if(PhotonNetwork.isMasterClient) {
-					for(int i = 0; i < tempGO.Length; i++) {
-						PhotonNetwork.Destroy(tempGO[i]);
+					for(int i = 0; i < allFish.Length; i++) {
+						PhotonNetwork.Destroy(allFish[i]);
 					}
 				}
 			}
@@ -113,7 +113,7 @@ public class GameController : Photon.MonoBehaviour
 	}
 	
 	public static bool isPausedOrChangeGun;
-	int RMusic;
+	int musicIndex;
 	void FixedUpdate () {
 		if(PhotonNetwork.isMasterClient && !normalOrSortedFish && !spawnedFish) {
 			autoInstantFishs();
@@ -127,8 +127,8 @@ public class GameController : Photon.MonoBehaviour
 			if(MainMenu.logined) {
 				StartCoroutine(sendScoreToServer());
 
-				if(tempCheck) {
-					tempCheck = false;
+				if(canCheckActive) {
+					canCheckActive = false;
 					StartCoroutine(checkActive());
 				}
 			}else {
@@ -171,7 +171,7 @@ public class GameController : Photon.MonoBehaviour
 			Application.LoadLevel("MainMenu_new");
 		}
 		isActive = false;
-		tempCheck = true;
+		canCheckActive = true;
 	}
 
 	IEnumerator saveDataToPre() {
@@ -206,29 +206,29 @@ public class GameController : Photon.MonoBehaviour
 	void autoInstantFishs() {
 		if(totalFish < maxFish) {
 				int randomNPC = Random.Range (0, 11);
-				int spawnedFish;
+				int fishIndex;
 				if(randomNPC < 10) {
-					spawnedFish = lowerFish[Random.Range(0, lowerFish.Length)];
+					fishIndex = lowerFish[Random.Range(0, lowerFish.Length)];
 				}else {
-					spawnedFish = upperFish[Random.Range(0, upperFish.Length)];
+					fishIndex = upperFish[Random.Range(0, upperFish.Length)];
 				}
 
 				float fishScale = 1f;
 
-				if(spawnedFish < 20) {
+				if(fishIndex < 20) {
 					fishScale = Random.Range(0.7f, 1f);
 				}
 
 				GameObject enemy;
-				if(spawnedFish == 18) {
+				if(fishIndex == 18) {
 					if(!isBoss) {
-						enemy = PhotonNetwork.InstantiateSceneObject (fishs[spawnedFish].name, new Vector3(-100f, -100f, 0f), Quaternion.identity, 0, null);
+						enemy = PhotonNetwork.InstantiateSceneObject (fishs[fishIndex].name, new Vector3(-100f, -100f, 0f), Quaternion.identity, 0, null);
 
 						string path = "way" + Random.Range(1, 20).ToString();
-						while(path == tempWay) {
+						while(path == lastPath) {
 							path = "way" + Random.Range(1, 20).ToString();
 						}
-						tempWay = path;
+						lastPath = path;
 
 						int i = Random.Range(0, 2);
 						bool randomStart = false;
@@ -240,13 +240,13 @@ public class GameController : Photon.MonoBehaviour
 					isBoss = true;
 					StartCoroutine(resetIsBoss());
 				}else {
-					enemy = PhotonNetwork.InstantiateSceneObject (fishs[spawnedFish].name, new Vector3(-100f, -100f, 0f), Quaternion.identity, 0, null);
+					enemy = PhotonNetwork.InstantiateSceneObject (fishs[fishIndex].name, new Vector3(-100f, -100f, 0f), Quaternion.identity, 0, null);
 					
 					string path = "way" + Random.Range(1, 20).ToString();
-					while(path == tempWay) {
+					while(path == lastPath) {
 						path = "way" + Random.Range(1, 20).ToString();
 					}
-					tempWay = path;
+					lastPath = path;
 
 					int i = Random.Range(0, 2);
 					bool randomStart = false;
@@ -367,28 +367,28 @@ public class GameController : Photon.MonoBehaviour
 	public void RandomMusic()
 	{
 		FalseActiveMusic();
-		RMusic = Random.Range(0, 6);
-		if(RMusic == 0)
+		musicIndex = Random.Range(0, 6);
+		if(musicIndex == 0)
 		{
 			GameObject.Find("Music").GetComponent<AudioSource>().enabled = true;
 		}
-		if(RMusic == 1)
+		if(musicIndex == 1)
 		{
 			GameObject.Find("Music1").GetComponent<AudioSource>().enabled = true;
 		}
-		if(RMusic == 2)
+		if(musicIndex == 2)
 		{
 			GameObject.Find("Music2").GetComponent<AudioSource>().enabled = true;
 		}
-		if(RMusic == 3)
+		if(musicIndex == 3)
 		{
 			GameObject.Find("Music3").GetComponent<AudioSource>().enabled = true;
 		}
-		if(RMusic == 4)
+		if(musicIndex == 4)
 		{
 			GameObject.Find("Music4").GetComponent<AudioSource>().enabled = true;
 		}
-		if(RMusic == 5)
+		if(musicIndex == 5)
 		{
 			GameObject.Find("Music5").GetComponent<AudioSource>().enabled = true;
 		}
@@ -408,9 +408,9 @@ public class GameController : Photon.MonoBehaviour
 	float _shootingAngle = 90f;
 
 
-	bool tempCheck = true;
+	bool canCheckActive = true;
 
-	string tempWay;
+	string lastPath;
 	public IEnumerator createSortedFish() {
 		int fishtypetemp = sortedFish[Random.Range(0, sortedFish.Length)];
 		if(fishtypetemp == 19) {
