@@ -5,7 +5,7 @@ public class fish : Photon.MonoBehaviour {
 	public int fishType;
 	private int fishHealth;
 	private int fishValue;
-	private string iTween_ef = string.Empty;
+	private string scoreTag = string.Empty;
 	public bool dead;
 	public GameObject net1;
 	public GameObject net2;
@@ -27,9 +27,9 @@ public class fish : Photon.MonoBehaviour {
 	public float fishRotateSpeed;
 	public float fishScale = 1f;
 	public bool isTweenColor;
-	private int fishHealthTemp;
-	private bool isresettw;
-	private int damtokill;
+	private int startHealth;
+	private bool isResettingTween;
+	private int damageTaken;
 
 	void Start () 
 	{
@@ -38,19 +38,19 @@ public class fish : Photon.MonoBehaviour {
 
 	void Update()
 	{
-		if(isTweenColor && !isresettw ){
-			isresettw = true;
+		if(isTweenColor && !isResettingTween ){
+			isResettingTween = true;
 			iTween.ColorTo( transform.GetComponentInChildren<SpriteRenderer>().gameObject , iTween.Hash("r",0.5f , "g", 0.3f, "b", 0.3f,"time",0.2f) );
 			iTween.ColorTo( transform.GetComponentInChildren<SpriteRenderer>().gameObject , iTween.Hash("r",1,"g",1,"b",1,"delay",0.3f,"time",0.2f) );
-			StartCoroutine(resetistween());
+			StartCoroutine(resetIsTweenColor());
 		}
 
 
 	}
-	public IEnumerator resetistween(){
+	public IEnumerator resetIsTweenColor(){
 		yield return new WaitForSeconds(0.45f);
 		isTweenColor = false;
-		isresettw = false;
+		isResettingTween = false;
 	}
 
 	void getDataToThisFish()
@@ -65,17 +65,17 @@ public class fish : Photon.MonoBehaviour {
 			GetComponentInParent<SWS.splineMove> ().ChangeSpeed (fishMoveSpeed);
 			fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishType - 1], System.Globalization.CultureInfo.InvariantCulture);
 		} else { // neu ko giong nhau thi lay dung thu tu
-			int fishTemp = 0;
+			int fishIndex = 0;
 			for (int i = 0; i < MainMenu._fishValue.Length; i++) {
 				// if cai nao giong thi luu gia tri
 				if (MainMenu._fishName [i] == "fish" + fishType.ToString ("00")) {
-					fishTemp = i;
+					fishIndex = i;
 				}
-				fishHealth = int.Parse (MainMenu._fishHealth [fishTemp]);
-				fishValue = int.Parse (MainMenu._fishValue [fishTemp]);
-				fishMoveSpeed = float.Parse (MainMenu._fishMoveSpeed [fishTemp], System.Globalization.CultureInfo.InvariantCulture);
+				fishHealth = int.Parse (MainMenu._fishHealth [fishIndex]);
+				fishValue = int.Parse (MainMenu._fishValue [fishIndex]);
+				fishMoveSpeed = float.Parse (MainMenu._fishMoveSpeed [fishIndex], System.Globalization.CultureInfo.InvariantCulture);
 				GetComponentInParent<SWS.splineMove> ().ChangeSpeed (fishMoveSpeed);
-				fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishTemp], System.Globalization.CultureInfo.InvariantCulture);
+				fishRotateSpeed = float.Parse (MainMenu._fishRotateSpeed [fishIndex], System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 
@@ -130,7 +130,7 @@ public class fish : Photon.MonoBehaviour {
 			fishValue = 2;
 		}
 
-		fishHealthTemp = fishHealth;
+		startHealth = fishHealth;
 	}
 
 	void OnMasterClientSwitched(){
@@ -148,7 +148,7 @@ public class fish : Photon.MonoBehaviour {
 	{
 
 		if (PhotonNetwork.isMasterClient) {
-			damtokill = damtokill + damage;
+			damageTaken = damageTaken + damage;
 
 			fishHealth = fishHealth - 1;
 			if (fishHealth < 1 && !dead) {
@@ -156,8 +156,8 @@ public class fish : Photon.MonoBehaviour {
 
 				// tinh tien
 				int valueGive = calculateValueKilledFish(ownerId);
-				if (valueGive != 0 && (float)damtokill / (float)valueGive < 0.6f && fishHealthTemp > 1) {
-					valueGive = damtokill;
+				if (valueGive != 0 && (float)damageTaken / valueGive < 0.6f && startHealth > 1) {
+					valueGive = damageTaken;
 				}
 
 				photonView.RPC("killedFish",PhotonTargets.All,ownerId,valueGive,transform.position.x,transform.position.y);
@@ -217,14 +217,14 @@ public class fish : Photon.MonoBehaviour {
 	}
 
 	[PunRPC]
-	public IEnumerator killedGoldFish(string name, int owner, int plus, float GFx, float GFy)
+	public IEnumerator killedGoldFish(string name, int owner, int plus, float posX, float posY)
 	{
 		GameObject Firework_Clone = (GameObject)Instantiate (firework, new Vector3 (0.0f, -1f, 0.0f), firework.transform.rotation);
-		GameObject WhiteOut = (GameObject)Instantiate(white_Out, new Vector3(GFx, GFy, 0.0f), white_Out.transform.rotation);
-		GameObject tempPopupGF = GameObject.Find ("Popup - Goldfish");
+		GameObject WhiteOut = (GameObject)Instantiate(white_Out, new Vector3(posX, posY, 0.0f), white_Out.transform.rotation);
+		GameObject goldfishPopup = GameObject.Find ("Popup - Goldfish");
 		GetComponentInParent<SWS.splineMove> ().Pause (0.0f);
 		if (NetworkManager.isReverse) {
-			tempPopupGF.transform.rotation = Quaternion.AngleAxis (180, Vector3.forward);
+			goldfishPopup.transform.rotation = Quaternion.AngleAxis (180, Vector3.forward);
 			Firework_Clone.transform.rotation = Quaternion.AngleAxis (180, Vector3.forward);
 		}
 		Destroy(Firework_Clone,2f);
@@ -232,11 +232,11 @@ public class fish : Photon.MonoBehaviour {
 		AudioSource.PlayClipAtPoint(Firework_sound,GameObject.Find("Main Camera").transform.position);
 		yield return new WaitForSeconds (1.5f);
 		
-		tempPopupGF.transform.position = new Vector3 (0, 0, 0);
+		goldfishPopup.transform.position = new Vector3 (0, 0, 0);
 		
 		GameObject.Find("UI Root/Popup - Goldfish/Animation/Label").GetComponent<UILabel>().text = name;
 		GameObject.Find("UI Root/Popup - Goldfish/Animation/Label1").GetComponent<UILabel>().text = "+"+plus.ToString();
-		iTween.PunchScale (tempPopupGF, iTween.Hash (
+		iTween.PunchScale (goldfishPopup, iTween.Hash (
 			"x", 1.3f,
 			"y", 1.3f,
 			"z", 1.3f,
@@ -244,7 +244,7 @@ public class fish : Photon.MonoBehaviour {
 			"delay", 0.1f,
 			"onupdate", "myUpdateFunction",
 			"looptype", iTween.LoopType.none));
-		iTween.MoveBy (tempPopupGF, iTween.Hash(
+		iTween.MoveBy (goldfishPopup, iTween.Hash(
 			"y", 5f,
 			"time", 0.2f,
 			"delay", 3f,
@@ -253,8 +253,7 @@ public class fish : Photon.MonoBehaviour {
 		if (NetworkManager.myPlayer == owner) {
 			fireBullet.myScore = fireBullet.myScore + plus;
 
-			int te = fireBullet.myScore;
-			photonView.RPC ("changeScorePlus", PhotonTargets.All, NetworkManager.myPlayer, te);
+			photonView.RPC ("changeScorePlus", PhotonTargets.All, NetworkManager.myPlayer, (int)fireBullet.myScore);
 		}
 
 
@@ -354,8 +353,7 @@ public class fish : Photon.MonoBehaviour {
 		// cong tien cho player ban chet ca
 		if (NetworkManager.myPlayer == killerOwnerID) {
 			fireBullet.myScore = fireBullet.myScore + fishValue;
-			int te = fireBullet.myScore;
-			photonView.RPC ("changeScore", PhotonTargets.All, NetworkManager.myPlayer, te);
+			photonView.RPC ("changeScore", PhotonTargets.All, NetworkManager.myPlayer, (int)fireBullet.myScore);
 
 		}
 
@@ -380,11 +378,11 @@ public class fish : Photon.MonoBehaviour {
 			"onupdate", "myUpdateFunction",
 			"looptype", iTween.LoopType.none));
 
-		GameObject Scoreplus = GameObject.FindGameObjectWithTag(iTween_ef);
+		GameObject scoreLabel = GameObject.FindGameObjectWithTag(scoreTag);
 		iTween.MoveTo(gameObject, iTween.Hash(
-			"x", Scoreplus.transform.position.x,
-			"y", Scoreplus.transform.position.y,
-			"z", Scoreplus.transform.position.z,
+			"x", scoreLabel.transform.position.x,
+			"y", scoreLabel.transform.position.y,
+			"z", scoreLabel.transform.position.z,
 			"time", 3f,
 			"delay", 0.7f,
 			"onupdate","myUpdateFunction",
@@ -406,24 +404,24 @@ public class fish : Photon.MonoBehaviour {
 		switch(myplayer){
 			case 1:
 				GameObject.FindGameObjectWithTag("scoreP1").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP1";
+				scoreTag = "scoreP1";
 
 				iTweenEffect ();
 
 				break;
 			case 2:
 				GameObject.FindGameObjectWithTag("scoreP2").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP2";
+				scoreTag = "scoreP2";
 				iTweenEffect ();
 				break;
 			case 3:
 				GameObject.FindGameObjectWithTag("scoreP3").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP3";
+				scoreTag = "scoreP3";
 				iTweenEffect ();
 				break;
 			case 4:
 				GameObject.FindGameObjectWithTag("scoreP4").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP4";
+				scoreTag = "scoreP4";
 				iTweenEffect ();
 				break;
 		}
@@ -438,24 +436,24 @@ public class fish : Photon.MonoBehaviour {
 		switch(myplayer){
 			case 1:
 				GameObject.FindGameObjectWithTag("scoreP1").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP1";
+				scoreTag = "scoreP1";
 
 				iTweenEffect ();
 
 				break;
 			case 2:
 				GameObject.FindGameObjectWithTag("scoreP2").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP2";
+				scoreTag = "scoreP2";
 				iTweenEffect ();
 				break;
 			case 3:
 				GameObject.FindGameObjectWithTag("scoreP3").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP3";
+				scoreTag = "scoreP3";
 				iTweenEffect ();
 				break;
 			case 4:
 				GameObject.FindGameObjectWithTag("scoreP4").GetComponent<UILabel>().text = scoreChange.ToString();
-				iTween_ef = "scoreP4";
+				scoreTag = "scoreP4";
 				iTweenEffect ();
 				break;
 		}
