@@ -10,8 +10,8 @@ public class fireBullet : Photon.MonoBehaviour
 	public static int P3GunType;
 	public static int P4GunType;
 	public static int[] gunValue;
-	private string texttofind = string.Empty;
-	private string fireeffect = string.Empty;
+	private string gunPosPath = string.Empty;
+	private string fireEffectPath = string.Empty;
 	private float _shootingAngle = 90f;
 	
 	public AudioClip BulletSound;
@@ -32,8 +32,8 @@ public class fireBullet : Photon.MonoBehaviour
 	
 	public GameObject bullet5, bullet10, bullet20, bullet30, bullet50, bullet80;
 	public GameObject Popup_Joinroom, Het_dan, bgChange, ChangeGun_Flash, gun1;
-	private bool tempTimer = true, canTween = true, canAniJoin = true;
-	private Vector3 camPos, posTempOut;
+	private bool canStartTimer = true, canTween = true, canAniJoin = true;
+	private Vector3 camPos, bulletOutPos;
 	
 	public GameObject timerText;
 
@@ -83,8 +83,7 @@ public class fireBullet : Photon.MonoBehaviour
 	[PunRPC]
 	public void updateData ()
 	{
-		int tempInt = (int)myScore;
-		photonView.RPC ("changeScore", PhotonTargets.All, NetworkManager.myPlayer, tempInt);
+		photonView.RPC ("changeScore", PhotonTargets.All, NetworkManager.myPlayer, (int)myScore);
 		photonView.RPC ("usernameChange", PhotonTargets.All, NetworkManager.myPlayer, MainMenu.PlayerUsername);
 
 
@@ -95,41 +94,41 @@ public class fireBullet : Photon.MonoBehaviour
 	{
 		if (Input.GetButton ("Fire1") && !GameController.isPausedOrChangeGun)
 		{
-			Vector3 temp = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 4.5f));
-			Vector3 temp2 = this.transform.position;
+			Vector3 pointerPos = Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 4.5f));
+			Vector3 gunPosition = this.transform.position;
 			if (NetworkManager.myPlayer == 1 || NetworkManager.myPlayer == 2)
 			{
-				if (temp.y >= temp2.y && GameController.canFire)
+				if (pointerPos.y >= gunPosition.y && GameController.canFire)
 				{
 					GameController.canFire = false;
 					StartCoroutine (resetCanFire ());
 					
-					_shootingAngle = Mathf.Rad2Deg * Mathf.Atan2 (temp.y - temp2.y, temp.x - temp2.x);
+					_shootingAngle = Mathf.Rad2Deg * Mathf.Atan2 (pointerPos.y - gunPosition.y, pointerPos.x - gunPosition.x);
 					_shootingAngle = Mathf.Clamp (_shootingAngle, 0 + shootingMinAngle, 180 - shootingMinAngle);
 					
 					gun1.transform.rotation = Quaternion.Euler (0, 0, _shootingAngle - 90);
 					
 					StartCoroutine (checkAndFireBullet ());
 					
-					GameObject tempMousedownEffect = (GameObject)Instantiate (MousedownEffect, new Vector3 (temp.x, temp.y, temp.z), MousedownEffect.transform.rotation);
+					GameObject tempMousedownEffect = (GameObject)Instantiate (MousedownEffect, pointerPos, MousedownEffect.transform.rotation);
 					Destroy (tempMousedownEffect, 1f);
 				}
 			}
 			else
 			{
-				if (temp.y <= temp2.y && GameController.canFire)
+				if (pointerPos.y <= gunPosition.y && GameController.canFire)
 				{
 					GameController.canFire = false;
 					StartCoroutine (resetCanFire ());
 					
-					_shootingAngle = Mathf.Rad2Deg * Mathf.Atan2 (-temp.y + temp2.y, -temp.x + temp2.x);
+					_shootingAngle = Mathf.Rad2Deg * Mathf.Atan2 (-pointerPos.y + gunPosition.y, -pointerPos.x + gunPosition.x);
 					_shootingAngle = Mathf.Clamp (_shootingAngle, 0 + shootingMinAngle, 180 - shootingMinAngle);
 					
 					gun1.transform.rotation = Quaternion.Euler (0, 0, _shootingAngle + 90);
 					
 					StartCoroutine (checkAndFireBullet ());
 					
-					GameObject tempMousedownEffect = (GameObject)Instantiate (MousedownEffect, new Vector3 (temp.x, temp.y, temp.z), MousedownEffect.transform.rotation);
+					GameObject tempMousedownEffect = (GameObject)Instantiate (MousedownEffect, pointerPos, MousedownEffect.transform.rotation);
 					Destroy (tempMousedownEffect, 1f);
 				}
 			}
@@ -141,9 +140,9 @@ public class fireBullet : Photon.MonoBehaviour
 	
 	public void ActivateGameTimer ()
 	{
-		if (PhotonNetwork.isMasterClient && tempTimer == true)
+		if (PhotonNetwork.isMasterClient && canStartTimer == true)
 		{
-			tempTimer = false;
+			canStartTimer = false;
 			StartCoroutine (MatchGameTimer ());
 		}
 	}
@@ -155,7 +154,7 @@ public class fireBullet : Photon.MonoBehaviour
 		gameTimer++;
 		gameTimerLeft = gameTimerMax - gameTimer;
 		photonView.RPC ("increaseGameTime", PhotonTargets.All, gameTimerLeft);
-		tempTimer = true;
+		canStartTimer = true;
 		
 		if (gameTimerLeft < 0)
 		{
@@ -240,8 +239,7 @@ public class fireBullet : Photon.MonoBehaviour
 				myScore = (ObscuredInt)((int)myScore - gunValue [gunType]);
 				createBullet ();
 				
-				int tempInt = (int)myScore;
-				photonView.RPC ("changeScore", PhotonTargets.All, NetworkManager.myPlayer, tempInt);
+				photonView.RPC ("changeScore", PhotonTargets.All, NetworkManager.myPlayer, (int)myScore);
 			}
 		}
 		//het tien
@@ -263,38 +261,38 @@ public class fireBullet : Photon.MonoBehaviour
 	
 	private void createBullet ()
 	{
-		posTempOut = transform.FindChild ("gunPos/bulletout").transform.position;
+		bulletOutPos = transform.FindChild ("gunPos/bulletout").position;
 		switch (gunType)
 		{
 		case 0:
-			GameObject tempCre5 = (GameObject)Instantiate (bullet5, posTempOut, gun1.transform.rotation);
-			tempCre5.gameObject.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
-			Gun_delay ();
+			GameObject tempCre5 = (GameObject)Instantiate (bullet5, bulletOutPos, gun1.transform.rotation);
+			tempCre5.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
+			showGunFire ();
 			break;
 		case 1:
-			GameObject tempCre10 = (GameObject)Instantiate (bullet10, posTempOut, gun1.transform.rotation);
-			tempCre10.gameObject.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
-			Gun_delay ();
+			GameObject tempCre10 = (GameObject)Instantiate (bullet10, bulletOutPos, gun1.transform.rotation);
+			tempCre10.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
+			showGunFire ();
 			break;
 		case 2:
-			GameObject tempCre20 = (GameObject)Instantiate (bullet20, posTempOut, gun1.transform.rotation);
-			tempCre20.gameObject.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
-			Gun_delay ();
+			GameObject tempCre20 = (GameObject)Instantiate (bullet20, bulletOutPos, gun1.transform.rotation);
+			tempCre20.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
+			showGunFire ();
 			break;
 		case 3:
-			GameObject tempCre30 = (GameObject)Instantiate (bullet30, posTempOut, gun1.transform.rotation);
-			tempCre30.gameObject.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
-			Gun_delay ();
+			GameObject tempCre30 = (GameObject)Instantiate (bullet30, bulletOutPos, gun1.transform.rotation);
+			tempCre30.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
+			showGunFire ();
 			break;
 		case 4:
-			GameObject tempCre50 = (GameObject)Instantiate (bullet50, posTempOut, gun1.transform.rotation);
-			tempCre50.gameObject.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
-			Gun_delay ();
+			GameObject tempCre50 = (GameObject)Instantiate (bullet50, bulletOutPos, gun1.transform.rotation);
+			tempCre50.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
+			showGunFire ();
 			break;
 		case 5:
-			GameObject tempCre80 = (GameObject)Instantiate (bullet80, posTempOut, gun1.transform.rotation);
-			tempCre80.gameObject.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
-			Gun_delay ();
+			GameObject tempCre80 = (GameObject)Instantiate (bullet80, bulletOutPos, gun1.transform.rotation);
+			tempCre80.GetComponent<bullet> ().ownerPlayer = NetworkManager.myPlayer;
+			showGunFire ();
 			break;
 		}
 		photonView.RPC ("createBulletRPC", PhotonTargets.Others, NetworkManager.myPlayer, gunType, gun1.transform.eulerAngles.z);
@@ -309,108 +307,108 @@ public class fireBullet : Photon.MonoBehaviour
 		if (player == 1)
 		{
 			tempPos = GameObject.Find ("Player1/gunPos/bulletout").transform.position;
-			texttofind = "Player1/gunPos";
-			fireeffect = "Player1/gunPos/Fire";
+			gunPosPath = "Player1/gunPos";
+			fireEffectPath = "Player1/gunPos/Fire";
 		}
 		if (player == 2)
 		{
 			tempPos = GameObject.Find ("Player2/gunPos/bulletout").transform.position;
-			texttofind = "Player2/gunPos";  
-			fireeffect = "Player2/gunPos/Fire";
+			gunPosPath = "Player2/gunPos";  
+			fireEffectPath = "Player2/gunPos/Fire";
 		}
 		if (player == 3)
 		{
 			tempPos = GameObject.Find ("Player3/gunPos/bulletout").transform.position;
-			texttofind = "Player3/gunPos";
-			fireeffect = "Player3/gunPos/Fire";
+			gunPosPath = "Player3/gunPos";
+			fireEffectPath = "Player3/gunPos/Fire";
 		}
 		if (player == 4)
 		{
 			tempPos = GameObject.Find ("Player4/gunPos/bulletout").transform.position;
-			texttofind = "Player4/gunPos";	
-			fireeffect = "Player4/gunPos/Fire";
+			gunPosPath = "Player4/gunPos";	
+			fireEffectPath = "Player4/gunPos/Fire";
 		}
 		
-		GameObject tempPlayer = GameObject.Find (texttofind);
-		Vector3 _PosTemp = tempPlayer.transform.position;
-		GameObject.Find (fireeffect).GetComponent<UISprite> ().enabled = true;
-		StartCoroutine (Gundelay ());
+		GameObject gunPos = GameObject.Find (gunPosPath);
+		Vector3 gunStartPos = gunPos.transform.position;
+		GameObject.Find (fireEffectPath).GetComponent<UISprite> ().enabled = true;
+		StartCoroutine (hideGunFire ());
 		
 		switch (gunType)
 		{
 		case 0:
 			GameObject tempOther5 = (GameObject)Instantiate (bullet5, tempPos, tempRot);
-			tempOther5.gameObject.GetComponent<bullet> ().ownerPlayer = player;
+			tempOther5.GetComponent<bullet> ().ownerPlayer = player;
 			break;
 		case 1:
 			GameObject tempOther10 = (GameObject)Instantiate (bullet10, tempPos, tempRot);
-			tempOther10.gameObject.GetComponent<bullet> ().ownerPlayer = player;
+			tempOther10.GetComponent<bullet> ().ownerPlayer = player;
 			break;
 		case 2:
 			GameObject tempOther20 = (GameObject)Instantiate (bullet20, tempPos, tempRot);
-			tempOther20.gameObject.GetComponent<bullet> ().ownerPlayer = player;
+			tempOther20.GetComponent<bullet> ().ownerPlayer = player;
 			break;
 		case 3:
 			GameObject tempOther30 = (GameObject)Instantiate (bullet30, tempPos, tempRot);
-			tempOther30.gameObject.GetComponent<bullet> ().ownerPlayer = player;
+			tempOther30.GetComponent<bullet> ().ownerPlayer = player;
 			break;
 		case 4:
 			GameObject tempOther50 = (GameObject)Instantiate (bullet50, tempPos, tempRot);
-			tempOther50.gameObject.GetComponent<bullet> ().ownerPlayer = player;
+			tempOther50.GetComponent<bullet> ().ownerPlayer = player;
 			break;
 		case 5:
 			GameObject tempOther80 = (GameObject)Instantiate (bullet80, tempPos, tempRot);
-			tempOther80.gameObject.GetComponent<bullet> ().ownerPlayer = player;
+			tempOther80.GetComponent<bullet> ().ownerPlayer = player;
 			break;
 		}
 	}
 	
 	
-	private void Gun_delay ()
+	private void showGunFire ()
 	{
 		if (NetworkManager.myPlayer == 1)
 		{
-			texttofind = "Player1/gunPos";
-			fireeffect = "Player1/gunPos/Fire";
+			gunPosPath = "Player1/gunPos";
+			fireEffectPath = "Player1/gunPos/Fire";
 		}
 		if (NetworkManager.myPlayer == 2)
 		{
-			texttofind = "Player2/gunPos";  
-			fireeffect = "Player2/gunPos/Fire";
+			gunPosPath = "Player2/gunPos";  
+			fireEffectPath = "Player2/gunPos/Fire";
 		}
 		if (NetworkManager.myPlayer == 3)
 		{
-			texttofind = "Player3/gunPos";
-			fireeffect = "Player3/gunPos/Fire";
+			gunPosPath = "Player3/gunPos";
+			fireEffectPath = "Player3/gunPos/Fire";
 		}
 		if (NetworkManager.myPlayer == 4)
 		{
-			texttofind = "Player4/gunPos";	
-			fireeffect = "Player4/gunPos/Fire";
+			gunPosPath = "Player4/gunPos";	
+			fireEffectPath = "Player4/gunPos/Fire";
 		}
 		
-		GameObject tempPlayer = GameObject.Find (texttofind);
-		Vector3 _PosTemp = tempPlayer.transform.position;
+		GameObject gunPos = GameObject.Find (gunPosPath);
+		Vector3 gunStartPos = gunPos.transform.position;
 		if (canTween)
 		{
 			canTween = false;
-			iTween.MoveBy (tempPlayer, iTween.Hash ("y", -0.1f, "time", 0.05f, "looptype", iTween.LoopType.none));
-			iTween.MoveTo (tempPlayer, iTween.Hash ("x", _PosTemp.x, "y", _PosTemp.y, "z", _PosTemp.z, 
+			iTween.MoveBy (gunPos, iTween.Hash ("y", -0.1f, "time", 0.05f, "looptype", iTween.LoopType.none));
+			iTween.MoveTo (gunPos, iTween.Hash ("x", gunStartPos.x, "y", gunStartPos.y, "z", gunStartPos.z, 
 				                                            "time", 0.1f, "delay", 0.05f, "looptype", iTween.LoopType.none));
 			
 		}
-		GameObject.Find (fireeffect).GetComponent<UISprite> ().enabled = true;
+		GameObject.Find (fireEffectPath).GetComponent<UISprite> ().enabled = true;
 		GameController.canFire = false;
-		StartCoroutine (Gundelay ());
+		StartCoroutine (hideGunFire ());
 	}
 	
-	IEnumerator Gundelay ()
+	IEnumerator hideGunFire ()
 	{
 		yield return new WaitForSeconds (0.08f);
 		canTween = true;
-		if (GameObject.Find (fireeffect))
+		if (GameObject.Find (fireEffectPath))
 		{
-			GameObject.Find (fireeffect).GetComponent<UISprite> ().enabled = false;
+			GameObject.Find (fireEffectPath).GetComponent<UISprite> ().enabled = false;
 		}
 	}
 	
@@ -521,7 +519,7 @@ public class fireBullet : Photon.MonoBehaviour
 		{
 		case 1:
 			P1GunType = gunTypeChange;
-			setAllPlayerGunToFail (1);
+			setAllPlayerGunToFalse (1);
 			if (gunTypeChange == 0)
 			{
 				GameObject sung5xu = GameObject.Find ("P1sung5xu");
@@ -586,7 +584,7 @@ public class fireBullet : Photon.MonoBehaviour
 			break;
 		case 2:
 			P2GunType = gunTypeChange;
-			setAllPlayerGunToFail (2);
+			setAllPlayerGunToFalse (2);
 			if (gunTypeChange == 0)
 			{
 				GameObject sung5xu = GameObject.Find ("P2sung5xu");
@@ -650,7 +648,7 @@ public class fireBullet : Photon.MonoBehaviour
 			break;
 		case 3:
 			P3GunType = gunTypeChange;
-			setAllPlayerGunToFail (3);
+			setAllPlayerGunToFalse (3);
 			if (gunTypeChange == 0)
 			{
 				GameObject sung5xu = GameObject.Find ("P3sung5xu");
@@ -714,7 +712,7 @@ public class fireBullet : Photon.MonoBehaviour
 			break;
 		case 4:
 			P4GunType = gunTypeChange;
-			setAllPlayerGunToFail (4);
+			setAllPlayerGunToFalse (4);
 			if (gunTypeChange == 0)
 			{
 				GameObject sung5xu = GameObject.Find ("P4sung5xu");
@@ -780,7 +778,7 @@ public class fireBullet : Photon.MonoBehaviour
 			break;
 		}
 	}
-	private void setAllPlayerGunToFail (int playerIndex)
+	private void setAllPlayerGunToFalse (int playerIndex)
 	{
 		GameObject.Find ("P" + playerIndex + "sung5xu").GetComponent<UISprite> ().enabled = false;
 		GameObject.Find ("P" + playerIndex + "sung10xu").GetComponent<UISprite> ().enabled = false;
