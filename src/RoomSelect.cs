@@ -33,8 +33,8 @@ public class RoomSelect : Photon.MonoBehaviour {
 	public GameObject obj2;
 	public GameObject obj3;
 	public GameObject obj4;
-	private int fromNB;
-	private int toNB;
+	private int firstRoom;
+	private int lastRoom;
 	private int totalRoom = 60;
 	
 	public void Awake()
@@ -153,7 +153,7 @@ public class RoomSelect : Photon.MonoBehaviour {
 			if (connectFailed)
 			{
 				UnityEngine.Debug.Log("Connection failed. Check setup and use Setup Wizard to fix configuration.");
-				UnityEngine.Debug.Log(string.Format("Server: {0}", new object[] {PhotonNetwork.ServerAddress}));
+				UnityEngine.Debug.Log(string.Format("Server: {0}", PhotonNetwork.ServerAddress));
 				UnityEngine.Debug.Log("AppId: " + PhotonNetwork.PhotonServerSettings.AppID);
 			}
 		
@@ -168,24 +168,24 @@ public class RoomSelect : Photon.MonoBehaviour {
 			isloading = true;
 		}
 
-		if (Coopmart.gameObject.activeInHierarchy)
+		if (Coopmart.activeInHierarchy)
 		{
-			fromNB = 1; toNB=15;
+			firstRoom = 1; lastRoom=15;
 		}
 		
-		if (BigC.gameObject.activeInHierarchy)
+		if (BigC.activeInHierarchy)
 		{
-			fromNB = 16; toNB=30;
+			firstRoom = 16; lastRoom=30;
 		}
 		
-		if (Metro.gameObject.activeInHierarchy)
+		if (Metro.activeInHierarchy)
 		{
-			fromNB = 31; toNB=45;
+			firstRoom = 31; lastRoom=45;
 		}
 		
-		if (Lottemart.gameObject.activeInHierarchy)
+		if (Lottemart.activeInHierarchy)
 		{
-			fromNB = 46; toNB=60;
+			firstRoom = 46; lastRoom=60;
 		}
 		
 		if (!isChangingPass && wait05s)
@@ -194,7 +194,7 @@ public class RoomSelect : Photon.MonoBehaviour {
 			StartCoroutine(Wait_05s());
 			if (PhotonNetwork.GetRoomList().Length == 0)
 			{
-				for (int i = fromNB; i <= toNB; i++)
+				for (int i = firstRoom; i <= lastRoom; i++)
 				{
 					for(int j=1;j<5;j++)
 					{
@@ -205,14 +205,14 @@ public class RoomSelect : Photon.MonoBehaviour {
 			}
 			else
 			{
-				for (int i = fromNB; i <= toNB; i++)
+				for (int i = firstRoom; i <= lastRoom; i++)
 				{
 					playerRoomList[i] = 0;
-					foreach (RoomInfo game in PhotonNetwork.GetRoomList())
+					foreach (RoomInfo room in PhotonNetwork.GetRoomList())
 					{
-						if (game.name == roomNamePrefix + i.ToString())
+						if (room.name == roomNamePrefix + i.ToString())
 						{
-							playerRoomList[i] = game.playerCount; //find the playerCount on this room
+							playerRoomList[i] = room.playerCount; //find the playerCount on this room
 						}
 						for (int j=0;j<5;j++)
 						{
