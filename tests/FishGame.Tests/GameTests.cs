@@ -27,6 +27,7 @@ public class GameTests {
 		Game.Room("Coopmart11");
 		Engine.Step(3f);
 		fish[] fishes = Fishes();
+		Engine.Step(0.1f); // a fish spawned in the last frame starts, and takes its speed, in the next
 		Assert.InRange(fishes.Length, 5, GameController.maxFish);
 		foreach (fish f in fishes) {
 			SWS.splineMove move = f.GetComponentInParent<SWS.splineMove>();
